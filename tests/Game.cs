@@ -26,7 +26,10 @@ static class Game
 
     public static string Run(params string[] commands)
     {
-        return commands.Select(Host.Run).Last();
+        string screen = null;
+        foreach (string command in commands)
+            screen = Host.Run(command);
+        return screen;
     }
 
     /// <summary>Goes from the title to the scene through the game's own buttons.</summary>
