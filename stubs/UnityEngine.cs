@@ -32,7 +32,7 @@ namespace UnityEngine
 
         static bool Gone(Object o)
         {
-            return o is null || o.destroyed;
+            return o is null || o.destroyed || o is Component c && c.gameObject.destroyed;
         }
 
         // A destroyed object compares equal to null, as in the engine.
