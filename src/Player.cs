@@ -132,8 +132,7 @@ public class Player : MonoBehaviour {
 				bullet.transform.parent = GameObject.Find ("Bullets").transform;
 				bullet.GetComponent<Bullet> ().speed = bSpeed;
 				bullet.GetComponent<Bullet> ().atk = bulletAtk;
-				// Crit values are set only on double-shot bullets. Single shots keep the prefab's
-				// defaults.
+				// Every bullet carries the ship's crit values, double shots and single shots alike.
 				bullet.GetComponent<Bullet> ().cri = cri;
 				bullet.GetComponent<Bullet> ().criDamage = criDamage;
             }
@@ -143,6 +142,8 @@ public class Player : MonoBehaviour {
 			bullet.transform.parent = GameObject.Find ("Bullets").transform;
 			bullet.GetComponent<Bullet> ().speed = bSpeed;
 			bullet.GetComponent<Bullet> ().atk = bulletAtk;
+			bullet.GetComponent<Bullet> ().cri = cri;
+			bullet.GetComponent<Bullet> ().criDamage = criDamage;
         }
 
 		if (speedUp > 0) {
