@@ -226,7 +226,8 @@ public static class Scenes
         Sprite(Make("HpBar", 0, 0.5f, enemy.transform));
         for (int i = 0; i < shots; i++)
             Make("Shoot" + i, 0.3f * i - 0.3f * (shots - 1) / 2, -0.4f, enemy.transform);
-        Make("Rocket", 0, -0.5f, enemy.transform);
+        if (type == Monster.MonsterType.Boss)
+            Make("Rocket", 0, -0.5f, enemy.transform);
         Monster monster = enemy.AddComponent<Monster>();
         monster.type = type;
         monster.moveType = move;

@@ -13,7 +13,7 @@ namespace UnityEngine
     public static class Engine
     {
         public const float frameSeconds = 1f / 60;
-        public static double time;
+        static double time;
         internal static readonly List<GameObject> live = new List<GameObject>();
         internal static readonly List<GameObject> destroys = new List<GameObject>();
         internal static string pendingScene;
