@@ -12,7 +12,7 @@ namespace UnityEngine
     /// <summary>The engine's loop, driven by the host one frame at a time.</summary>
     public static class Engine
     {
-        public const float frameSeconds = 1f / 60;
+        const float frameSeconds = 1f / 60;
         static double time;
         internal static readonly List<GameObject> live = new List<GameObject>();
         internal static readonly List<GameObject> destroys = new List<GameObject>();
