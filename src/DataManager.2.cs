@@ -34,11 +34,16 @@ public class DataManager
         // Restricts which types the save file is allowed to create during deserialization.
         f.Binder = new SaveDataBinder();
         FileStream s = new FileStream(filePath, FileMode.Open);
-        // A missing file, bad data or a type the binder rejects throws here, and the stream is
-        // then left open.
-        T t = (T)f.Deserialize(s);
-
-        s.Close();
+        // Bad data or a type the binder rejects throws here; the stream is closed all the same.
+        T t;
+        try
+        {
+            t = (T)f.Deserialize(s);
+        }
+        finally
+        {
+            s.Close();
+        }
 
         return t;
     }

@@ -109,9 +109,8 @@ public class Monster : MonoBehaviour {
 
 		hp -= rDamage;
 
-		// Death needs hp below zero, not at zero, so a monster left at exactly 0 hp survives until
-		// the next hit.
-		if (hp < 0) {
+		// Death comes at zero hp or below.
+		if (hp <= 0) {
 			Instantiate(Resources.Load ("Sound/Destroy"));
 			hp = 0;
 			Instantiate(Resources.Load("Effect/Boom"), gameObject.transform.position, Quaternion.identity);

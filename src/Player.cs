@@ -67,8 +67,8 @@ public class Player : MonoBehaviour {
 	
 	void Update () {
 		if (Input.touchCount > 0) {
-			for (int i = 0; i < Input.touchCount; i++) {
-				// Only touch 0 is ever read; the loop just repeats that per finger.
+			for (int i = 0; i < 1; i++) {
+				// Only touch 0 is read, once a frame however many fingers are down.
 				if (Input.GetTouch (0).phase == TouchPhase.Began) {
 					// Stores the finger-to-ship offset so the ship keeps that offset instead of
 					// jumping under the finger.
@@ -196,8 +196,8 @@ public class Player : MonoBehaviour {
 
 		hp -= rDamage;
 
-		// As with monsters, dying needs hp below zero.
-		if (hp < 0) {
+		// As with monsters, death comes at zero hp or below.
+		if (hp <= 0) {
 			Instantiate(Resources.Load("Sound/Destroy"));
 			hp = 0;
 			// Saves before Destroy while Score still holds this run.
@@ -265,9 +265,11 @@ public class Player : MonoBehaviour {
 				break;
             }
 		case Use.Effect.Oil: {
-				// Integer division heals 1% of mhp per unit, rounded down first. mhp 95 heals 0
-				// per unit. Nothing caps hp at mhp.
-				hp += (mhp / 100) * duration;
+				// Heals 1% of mhp per unit, up to mhp.
+				hp += mhp * duration / 100;
+				if (hp > mhp) {
+					hp = mhp;
+				}
 				gameObject.transform.Find ("HpBar").transform.localScale = new Vector3 (1f * ((float)hp / (float)mhp), 1f, 1f);
 				break;
 			}

@@ -56,10 +56,11 @@ public class BattleTests
     {
         Game.Start();
         Game.To("Battle");
+        Ship().hp = 50;
         for (int i = 0; i < 6; i++)
             Object.Instantiate(Resources.Load("Use/" + i), Ship().transform.position, Quaternion.identity);
         Game.Run("wait 0.05");
-        Assert.Equal((5, 5, 5, 5, 120), (Ship().doubleShot, Ship().atkUp, Ship().defUp, Ship().speedUp, Ship().hp));
+        Assert.Equal((5, 5, 5, 5, 70), (Ship().doubleShot, Ship().atkUp, Ship().defUp, Ship().speedUp, Ship().hp));
         Assert.Equal((3, 3), (Score.coin, Score.gameCoin));
         string screen = Game.Run("wait 1");
         Assert.Contains("Coin : 3 (+3)", screen);
@@ -144,7 +145,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void MonsterAttackedAppliesDefenceItsFloorAndDiesBelowZero()
+    public void MonsterAttackedAppliesDefenceItsFloorAndDiesAtZero()
     {
         Game.Start();
         Game.To("Battle");
@@ -156,10 +157,10 @@ public class BattleTests
         Assert.Equal(86, monster.hp);
         Assert.Equal(0.86f, monster.transform.Find("HpBar").localScale.x, 3);
         monster.def = 100;
-        monster.hp = 1;
+        monster.hp = 2;
         monster.Attacked(20);
         Game.Run("wait 0.02");
-        Assert.Equal(0, monster.hp);
+        Assert.Equal(1, monster.hp);
         Assert.False(monster == null);
 
         int kills = Game.Find<MonsterSpawn>("SpawnSpot").totalCount;
@@ -171,7 +172,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void PlayerAttackedAppliesShieldDefenceBuffAndDodge()
+    public void PlayerAttackedAppliesShieldDefenceBuffDodgeAndDiesAtZero()
     {
         Game.Start();
         Game.To("Battle");
@@ -190,5 +191,9 @@ public class BattleTests
             ship.Attacked(c.damage);
             Assert.Equal(before - c.lost, ship.hp);
         }
+        (ship.def, ship.defUp, ship.dodge, ship.hp) = (0, 0, 0, 20);
+        ship.Attacked(20);
+        Game.Run("wait 0.02");
+        Assert.True(ship == null);
     }
 }
