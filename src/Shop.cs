@@ -32,8 +32,7 @@ public class Shop : MonoBehaviour {
 				if (menu.Count < 1 && hit.collider != null) {
 					switch (hit.collider.gameObject.name) {
 					case "BattleButton":
-						Touch touch = Input.GetTouch (i);
-						if (touch.phase == TouchPhase.Ended) {
+						if (Input.GetTouch (i).phase == TouchPhase.Ended) {
                             // Clears the per-run totals and the continue flag before a new battle.
                             Score.score = 0;
                             Score.gamePoint = 0;
@@ -43,8 +42,7 @@ public class Shop : MonoBehaviour {
 						}
 						break;
 					case "UpgradeButton":
-						Touch touch2 = Input.GetTouch (i);
-						if (touch2.phase == TouchPhase.Ended) {
+						if (Input.GetTouch (i).phase == TouchPhase.Ended) {
 							StartCoroutine(FadeScene("Upgrade"));
 						}
 						break;

@@ -28,8 +28,7 @@ public class Upgrade : MonoBehaviour {
 				if (menu.Count < 1 && hit.collider != null) {
 					switch (hit.collider.gameObject.name) {
 					case "BattleButton":
-						Touch touch = Input.GetTouch (i);
-						if (touch.phase == TouchPhase.Ended) {
+						if (Input.GetTouch (i).phase == TouchPhase.Ended) {
                             // Clears the per-run totals and the continue flag before a new battle.
                             Score.score = 0;
                             Score.gamePoint = 0;
@@ -39,8 +38,7 @@ public class Upgrade : MonoBehaviour {
 						}
 						break;
 					case "ShopButton":
-						Touch touch2 = Input.GetTouch (i);
-						if (touch2.phase == TouchPhase.Ended) {
+						if (Input.GetTouch (i).phase == TouchPhase.Ended) {
 							StartCoroutine(FadeScene("Shop"));
 						}
 						break;
