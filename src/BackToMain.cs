@@ -97,13 +97,13 @@ public class BackToMain : MonoBehaviour
     {
         if (loop < 40)
         {
-            UnityEngine.Object.Instantiate(Resources.Load("Sound/LotterySound"));
+            Instantiate(Resources.Load("Sound/LotterySound"));
             loop += 1;
             this.gameObject.transform.Find("Text").GetComponent<TextMesh>().text = Random.Range(1, 100000).ToString("#,###") + " P";
         }
         else
         {
-            UnityEngine.Object.Instantiate(Resources.Load("Sound/LotteryEnd"));
+            Instantiate(Resources.Load("Sound/LotteryEnd"));
             loop += 1;
             // Yields 1 to 10000. The tiers take 50%, 20%, 25%, 3.5%, 1%, 0.25%, 0.2%, 0.04% and
             // 0.01%.

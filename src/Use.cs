@@ -44,8 +44,8 @@ public class Use : MonoBehaviour
     /// </summary>
     IEnumerator SetMoveTo()
     {
-        MoveToX = UnityEngine.Random.Range(-2.5f, 2.5f);
-        MoveToY = UnityEngine.Random.Range(-4.75f, 3.75f);
+        MoveToX = Random.Range(-2.5f, 2.5f);
+        MoveToY = Random.Range(-4.75f, 3.75f);
         yield return new WaitForSeconds(2f);
         StartCoroutine(SetMoveTo());
     }
