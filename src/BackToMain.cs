@@ -107,41 +107,41 @@ public class BackToMain : MonoBehaviour
             loop += 1;
             // Yields 1 to 10000. The tiers take 50%, 20%, 25%, 3.5%, 1%, 0.25%, 0.2%, 0.04% and
             // 0.01%.
-            int test = Random.Range(1, 10001);
-            if (test <= 5000)
+            int roll = Random.Range(1, 10001);
+            if (roll <= 5000)
             {
                 reward = Random.Range(1, 1000);
             }
-            else if (test <= 7000)
+            else if (roll <= 7000)
             {
                 // Integer Range excludes its max, so this tier pays 1001 to 2499.
                 reward = Random.Range(1, 1500) + 1000;
             }
-            else if (test <= 9500)
+            else if (roll <= 9500)
             {
                 reward = Random.Range(1, 2000) + 3000;
             }
-            else if (test <= 9850)
+            else if (roll <= 9850)
             {
                 reward = Random.Range(1, 5000) + 5000;
             }
-            else if (test <= 9950)
+            else if (roll <= 9950)
             {
                 reward = Random.Range(1, 10000) + 10000;
             }
-            else if (test <= 9975)
+            else if (roll <= 9975)
             {
                 reward = Random.Range(1, 20000) + 10000;
             }
-            else if (test <= 9995)
+            else if (roll <= 9995)
             {
                 reward = Random.Range(1, 35000) + 10000;
             }
-            else if (test <= 9999)
+            else if (roll <= 9999)
             {
                 reward = Random.Range(1, 55000) + 10000;
             }
-            else if (test <= 10000)
+            else if (roll <= 10000)
             {
                 reward = Random.Range(1, 75000) + 10000;
             }
