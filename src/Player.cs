@@ -67,26 +67,24 @@ public class Player : MonoBehaviour {
 	
 	void Update () {
 		if (Input.touchCount > 0) {
-			for (int i = 0; i < 1; i++) {
-				// Only touch 0 is read, once a frame however many fingers are down.
-				if (Input.GetTouch (0).phase == TouchPhase.Began) {
-					// Stores the finger-to-ship offset so the ship keeps that offset instead of
-					// jumping under the finger.
-					startX = Camera.main.ScreenToWorldPoint (Input.GetTouch (0).position).x - gameObject.transform.position.x;
-					startY = Camera.main.ScreenToWorldPoint (Input.GetTouch (0).position).y - gameObject.transform.position.y;
-				} else if (Input.GetTouch (0).phase == TouchPhase.Moved) {
-					Vector3 target = Vector3.MoveTowards (gameObject.transform.position, new Vector3(Camera.main.ScreenToWorldPoint (Input.GetTouch (0).position).x - startX, Camera.main.ScreenToWorldPoint (Input.GetTouch (0).position).y - startY, 0), 0.2f);
-					if (target.x < 2.5f && target.x > -2.5f) {
-						if (target.y < 3.75f && target.y > -4.75f) {
-							gameObject.transform.Translate (Vector3.MoveTowards (gameObject.transform.position, new Vector3 (Camera.main.ScreenToWorldPoint (Input.GetTouch (0).position).x - startX, Camera.main.ScreenToWorldPoint (Input.GetTouch (0).position).y - startY, 0), 0.2f) - gameObject.transform.position);
-						} else {
-							// At an edge the offset is rebased so the ship moves again as soon as
-							// the finger reverses direction.
-							startY = Camera.main.ScreenToWorldPoint (Input.GetTouch (0).position).y - gameObject.transform.position.y;
-						}
+			// Only touch 0 is read, once a frame however many fingers are down.
+			if (Input.GetTouch (0).phase == TouchPhase.Began) {
+				// Stores the finger-to-ship offset so the ship keeps that offset instead of
+				// jumping under the finger.
+				startX = Camera.main.ScreenToWorldPoint (Input.GetTouch (0).position).x - gameObject.transform.position.x;
+				startY = Camera.main.ScreenToWorldPoint (Input.GetTouch (0).position).y - gameObject.transform.position.y;
+			} else if (Input.GetTouch (0).phase == TouchPhase.Moved) {
+				Vector3 target = Vector3.MoveTowards (gameObject.transform.position, new Vector3(Camera.main.ScreenToWorldPoint (Input.GetTouch (0).position).x - startX, Camera.main.ScreenToWorldPoint (Input.GetTouch (0).position).y - startY, 0), 0.2f);
+				if (target.x < 2.5f && target.x > -2.5f) {
+					if (target.y < 3.75f && target.y > -4.75f) {
+						gameObject.transform.Translate (Vector3.MoveTowards (gameObject.transform.position, new Vector3 (Camera.main.ScreenToWorldPoint (Input.GetTouch (0).position).x - startX, Camera.main.ScreenToWorldPoint (Input.GetTouch (0).position).y - startY, 0), 0.2f) - gameObject.transform.position);
 					} else {
-						startX = Camera.main.ScreenToWorldPoint (Input.GetTouch (0).position).x - gameObject.transform.position.x;
-                    }
+						// At an edge the offset is rebased so the ship moves again as soon as
+						// the finger reverses direction.
+						startY = Camera.main.ScreenToWorldPoint (Input.GetTouch (0).position).y - gameObject.transform.position.y;
+					}
+				} else {
+					startX = Camera.main.ScreenToWorldPoint (Input.GetTouch (0).position).x - gameObject.transform.position.x;
                 }
             }
         }
