@@ -30,6 +30,9 @@ namespace UnityEngine
         /// <summary>Start, trigger contacts, Update, coroutines, then destroys and a scene load.</summary>
         public static void Frame()
         {
+            // A destroy or scene load asked for between frames, by the host or a test, is done
+            // before this frame runs, as if asked at the end of the last one.
+            EndFrame();
             time += frameSeconds;
             StartAll();
             Contacts();
@@ -42,6 +45,11 @@ namespace UnityEngine
                 else if (time + 1e-6 >= r.resumeAt)
                     Call(() => Step(r));
             }
+            EndFrame();
+        }
+
+        static void EndFrame()
+        {
             foreach (GameObject o in destroys.ToList())
                 Remove(o);
             destroys.Clear();
